@@ -123,6 +123,10 @@ namespace IxdeZo
 		[STAThread]
 		static void Main() 
 		{
+			if(AlreadyRunning())
+			{
+				return;
+			}
 			Application.Run(new IxdeZo());
 
 		}
@@ -148,7 +152,7 @@ namespace IxdeZo
 			// The settings file is looked up in the current working directory, which is not always
 			// the program's folder.
 			_XmlFile = System.IO.Directory.GetCurrentDirectory();
-			_XmlFile += @"\IxdeZo.xml";
+			_XmlFile += Path.DirectorySeparatorChar + "IxdeZo.xml";
 			if(System.IO.File.Exists(_XmlFile) == false)
 			{
 				return false;
@@ -214,6 +218,7 @@ namespace IxdeZo
 			}
 			catch
 			{
+				r.Close();
 				return false;
 			}
 
@@ -253,7 +258,7 @@ namespace IxdeZo
 				{
 					_strPicsLocation = ofdGetPic.FileName;
 					// Only the folder of the chosen picture is kept; all files in it are used.
-					nPos = _strPicsLocation.LastIndexOf(@"\");
+					nPos = _strPicsLocation.LastIndexOf(Path.DirectorySeparatorChar);
 					_strPicsLocation = _strPicsLocation.Substring(0,nPos);
 				}
 				else
@@ -396,15 +401,15 @@ namespace IxdeZo
 			}
 			else if (e.KeyCode == Keys.F4)
 			{
-				// Below one second the interval shrinks by a third instead of a fixed step, so it
-				// never reaches zero or goes negative through this branch.
+				// Below one second the interval shrinks by a third instead of a fixed step; either
+				// step stops at 1 ms, the least interval a timer takes.
 				if (timer1.Interval < 1000)
 				{
-					timer1.Interval = 2 * timer1.Interval / 3;
+					timer1.Interval = Math.Max(1, 2 * timer1.Interval / 3);
 				}
 				else
 				{
-					timer1.Interval -= 1460;
+					timer1.Interval = Math.Max(1, timer1.Interval - 1460);
 				}
 				decimal dSeconds = Convert.ToDecimal(timer1.Interval);
 				dSeconds /= 1000;
@@ -567,10 +572,7 @@ namespace IxdeZo
 					int nIndex = 0;
 					if (m_bRandom == true)
 					{
-						// Random.Next excludes its upper bound, so the last file is never picked
-						// in random mode; with one file the range is (0, 0) and index 0 is always
-						// returned.
-						nIndex = randomGenerator.Next(0,m_rgstrFiles.Length - 1);
+						nIndex = randomGenerator.Next(0,m_rgstrFiles.Length);
 					}
 					else
 					{
@@ -672,7 +674,7 @@ namespace IxdeZo
 					int nIndex = 0;
 					if (m_bRandom == true)
 					{
-						nIndex = randomGenerator.Next(0,m_strQuotes.Length - 1);
+						nIndex = randomGenerator.Next(0,m_strQuotes.Length);
 					}
 					else
 					{
@@ -691,11 +693,9 @@ namespace IxdeZo
 				}
 
 				string strQuote ="";
-				// Unlike the picture branch this test uses "<", so an index equal to Length still
-				// reaches the array access.
-				if (m_strQuotes.Length < alastQuote[0])
+				if (m_strQuotes.Length <= alastQuote[0])
 				{
-					alastQuote[0] = randomGenerator.Next(0,m_strQuotes.Length -1);
+					alastQuote[0] = randomGenerator.Next(0,m_strQuotes.Length);
 				}
 				strQuote = m_strQuotes[alastQuote[0]];
 				// A line of the form "text -  author" is split: the part before " -" becomes the
@@ -771,7 +771,7 @@ namespace IxdeZo
 				pd.PrintPage += new PrintPageEventHandler(pd_PrintPage);
 				PageSetupDialog pageSetupDialog1 = new PageSetupDialog();
 				pageSetupDialog1.AllowMargins = false;
-				PageSettings pageSettings1 = new PageSettings();
+				PageSettings pageSettings1 = pd.DefaultPageSettings;
 				pageSetupDialog1.Document = pd;
 				pageSetupDialog1.PageSettings = pageSettings1;
 				pageSetupDialog1.AllowOrientation = true;
