@@ -4,6 +4,6 @@
 set -e
 install -m 0700 "$(dirname "$0")/printer-backend" /usr/lib/cups/backend/ixdezo
 pgrep -x cupsd >/dev/null || cupsd
-until lpstat -r | grep -q "is running"; do sleep 0.2; done
+for i in $(seq 50); do lpstat -r | grep -q "is running" && break; sleep 0.2; done
 lpadmin -p IxdeZo -E -v ixdezo:/ -m raw
 lpadmin -d IxdeZo

@@ -39,6 +39,11 @@ public class IxdeZoTests : IDisposable
 		File.WriteAllLines("quotes.txt", quotes);
 		File.WriteAllText("IxdeZo.xml", "<settings><FileName>" + Path.GetFullPath("quotes.txt") + "</FileName><PicsLocation>" + Path.GetFullPath("pics")
 			+ "</PicsLocation><Random>" + random + "</Random><UsePics>" + usePics + "</UsePics><OnTop>" + onTop + "</OnTop></settings>");
+		Show();
+	}
+
+	void Show()
+	{
 		form = new IxdeZo.IxdeZo();
 		form.Show();
 	}
@@ -130,7 +135,7 @@ public class IxdeZoTests : IDisposable
 	{
 		File.WriteAllLines("quotes.txt", new[] { "Only one" });
 		string picture = Picture("a.JPG", 30, 20);
-		Assert.Equal(2, Answering(delegate { form = new IxdeZo.IxdeZo(); form.Show(); }, Path.GetFullPath("quotes.txt"), picture));
+		Assert.Equal(2, Answering(Show, Path.GetFullPath("quotes.txt"), picture));
 		Assert.Contains("<FileName>" + Path.GetFullPath("quotes.txt") + "</FileName>", Xml());
 		Assert.Contains("<PicsLocation>" + Path.GetFullPath("pics") + "</PicsLocation>", Xml());
 		Assert.Equal("Only one", Quote.Text);
@@ -143,8 +148,7 @@ public class IxdeZoTests : IDisposable
 	{
 		File.WriteAllText("IxdeZo.xml", "not xml");
 		File.WriteAllLines("quotes.txt", new[] { "Only one" });
-		Assert.Equal(2, Answering(delegate { form = new IxdeZo.IxdeZo(); form.Show(); }, Path.GetFullPath("quotes.txt"), Picture("a.JPG", 30, 20)));
-
+		Assert.Equal(2, Answering(Show, Path.GetFullPath("quotes.txt"), Picture("a.JPG", 30, 20)));
 		Assert.Contains("<UsePics>Y</UsePics>", Xml());
 	}
 
@@ -285,10 +289,10 @@ public class IxdeZoTests : IDisposable
 	static string[] Printed(Action print)
 	{
 		const string folder = "/tmp/ixdezo-prints";
-		string[] before = Directory.Exists(folder) ? Directory.GetFiles(folder, "*.ps") : new string[0];
+		string[] before = Directory.CreateDirectory(folder).GetFiles("*.ps").Select(f => f.FullName).ToArray();
 		Assert.Equal(1, Answering(print));
 		string[] jobs = null;
-		Assert.True(Within(20000, () => (jobs = Directory.Exists(folder) ? Directory.GetFiles(folder, "*.ps").Except(before).ToArray() : new string[0]).Length > 0));
+		Assert.True(Within(20000, () => (jobs = Directory.GetFiles(folder, "*.ps").Except(before).ToArray()).Length > 0));
 		return jobs.Select(File.ReadAllText).ToArray();
 	}
 
