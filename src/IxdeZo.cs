@@ -137,13 +137,23 @@ namespace IxdeZo
 
 			randomGenerator = new Random();
 			// Without a readable settings file the user is asked for the quotes file and picture
-			// folder, which are then saved.
+			// folder, which are then saved. The program ends when either is cancelled or the quotes
+			// file is empty.
 			if(ReadSettingsXML() == false)
 			{
 				// Write Out Xmal File
-				BuildSettingsFile();
+				if(BuildSettingsFile() == false)
+				{
+					Close();
+					return;
+				}
 			}
 			OpenQuotes();
+			if(m_nCount == 0)
+			{
+				Close();
+				return;
+			}
 			timer1.Enabled = true;
 			NextQuote(false);
 		}
@@ -339,7 +349,7 @@ namespace IxdeZo
 			catch (Exception e)
 			{
 				{
-					Console.WriteLine("Exception: {0}",e.ToString());
+					MessageBox.Show("Exception: " + e.Message);
 				}
 			}
 			finally
@@ -548,8 +558,8 @@ namespace IxdeZo
 			// on, and cleared after a picture is shown, so each call shows the other kind.
 			if ((m_bPic == true) && (m_bUsePics == true))
 			{
-				// Directory.GetFiles returns every file in the folder, not only images; a
-				// non-image file makes Image.FromFile throw.
+				// Directory.GetFiles returns every file in the folder, not only images; where the
+				// folder is empty or the file is no image, a quote is shown instead.
 				string[] m_rgstrFiles = Directory.GetFiles(_strPicsLocation);
 				if (bBackUp == true)
 				{
@@ -598,12 +608,22 @@ namespace IxdeZo
 				{
 					alastPics[0] = randomGenerator.Next(0,m_rgstrFiles.Length);
 				}
-				string strQuote = m_rgstrFiles[alastPics[0]];
+				string strQuote;
 
 				// The previous image is kept so it can be disposed after the new one is assigned;
 				// the form's BackgroundImage is shared and is not disposed.
 				Image OldImage = Quote.Image;
-				Quote.Image = Image.FromFile(strQuote);
+				try
+				{
+					strQuote = m_rgstrFiles[alastPics[0]];
+					Quote.Image = Image.FromFile(strQuote);
+				}
+				catch
+				{
+					m_bPic = false;
+					NextQuote(bBackUp);
+					return;
+				}
 				Quote.Text = "";
 				this.Text = strQuote;
 
@@ -699,13 +719,13 @@ namespace IxdeZo
 				}
 				strQuote = m_strQuotes[alastQuote[0]];
 				// A line of the form "text -  author" is split: the part before " -" becomes the
-				// window title and the text starts three characters after the split. For "Hi -
-				// Bob" nSplit is 2 and the quote becomes "Bob".
+				// window title and the text starts three characters after the split, or is empty
+				// where the line ends first. For "Hi - Bob" nSplit is 2 and the quote becomes "Bob".
 				int nSplit = strQuote.IndexOf(" -");
 				if (nSplit > 0)
 				{
 					this.Text = strQuote.Substring(0,nSplit);
-					strQuote = strQuote.Substring(nSplit + 3,strQuote.Length - (nSplit +3));
+					strQuote = strQuote.Substring(Math.Min(nSplit + 3, strQuote.Length));
 				}
 				else
 				{
@@ -826,6 +846,9 @@ namespace IxdeZo
 			SolidBrush brush = new SolidBrush(Color.Black);
 			// Prints the quote followed by the title at x = 16, y = 3.
 			e.Graphics.DrawString (this.Quote.Text.ToString() + " - " + this.Text, font,Brushes.Black, height,nWidth);
+			font.Dispose();
+			format.Dispose();
+			brush.Dispose();
 		}
 
 		private void IxdeZo_MouseHover(object sender, System.EventArgs e)

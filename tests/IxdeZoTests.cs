@@ -64,7 +64,7 @@ public class IxdeZoTests : IDisposable
 	static string Xml() { return File.ReadAllText("IxdeZo.xml"); }
 
 	// Answers each modal dialog that opens while `action` runs, as a user would: a file dialog gets the
-	// next of `files` typed as its file name and Open, a message box Yes or OK. Returns how many it answered.
+	// next of `files` typed as its file name and Open, or Cancel for null, a message box Yes or OK. Returns how many it answered.
 	static int Answering(Action action, params string[] files)
 	{
 		Queue<string> names = new Queue<string>(files);
@@ -75,10 +75,11 @@ public class IxdeZoTests : IDisposable
 			Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
 			if (dialog == null) return;
 			ComboBox name = dialog.Controls.OfType<ComboBox>().Skip(1).FirstOrDefault();
-			if (name != null) name.Text = names.Dequeue();
+			string file = name == null ? "" : names.Dequeue();
+			if (name != null) name.Text = file;
 			answered++;
 			// Clicked after this tick returns, so that a dialog the click opens does not stop the timer.
-			dialog.BeginInvoke(new MethodInvoker(dialog.Controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Yes" || b.Text == "OK").PerformClick));
+			dialog.BeginInvoke(new MethodInvoker(dialog.Controls.OfType<Button>().First(b => file == null ? b.Text == "Cancel" : b.Text == "Open" || b.Text == "Yes" || b.Text == "OK").PerformClick));
 		};
 		t.Start();
 		try { action(); } finally { t.Dispose(); }
@@ -98,10 +99,13 @@ public class IxdeZoTests : IDisposable
 	[Fact]
 	public void StartShowsAQuoteOfTheFileWithItsAuthorAsTitle()
 	{
-		Start("N", "N", "N", "Seneca - Luck is what happens when preparation meets opportunity.", "Just a line");
+		Start("N", "N", "N", "Seneca - Luck is what happens when preparation meets opportunity.", "Just a line", "Cato -");
 		Assert.Equal("Just a line", Quote.Text);
 		Assert.Equal(Wise, form.Text);
-		Assert.Equal(Wise + " 1\\2", Field<ToolTip>("toolTip").GetToolTip(Quote));
+		Assert.Equal(Wise + " 1\\3", Field<ToolTip>("toolTip").GetToolTip(Quote));
+		Key(Keys.F7);
+		Assert.Equal("", Quote.Text);
+		Assert.Equal("Cato", form.Text);
 		Key(Keys.F7);
 		Assert.Equal("Luck is what happens when preparation meets opportunity.", Quote.Text);
 		Assert.Equal("Seneca", form.Text);
@@ -153,6 +157,28 @@ public class IxdeZoTests : IDisposable
 	}
 
 	[Fact]
+	public void CancellingAFirstRunDialogOrAnEmptyQuotesFileEndsTheProgram()
+	{
+		// Mono hands an exception of the form's Load to this event, where Application.Run would end with it.
+		Exception thrown = null;
+		ThreadExceptionEventHandler caught = (o, e) => thrown = e.Exception;
+		Application.ThreadException += caught;
+		try
+		{
+			File.WriteAllLines("quotes.txt", new[] { "a" });
+			Assert.Equal(1, Answering(Show, (string)null));
+			Assert.False(form.Created);
+			Assert.Equal(2, Answering(Show, Path.GetFullPath("quotes.txt"), null));
+			Assert.False(form.Created);
+			Assert.False(File.Exists("IxdeZo.xml"));
+			Assert.Equal(1, Answering(() => Start("N", "N", "N")));
+			Assert.False(form.Created);
+		}
+		finally { Application.ThreadException -= caught; }
+		Assert.Null(thrown);
+	}
+
+	[Fact]
 	public void LaterStartReadsTheSettings()
 	{
 		Picture("a.JPG", 30, 20);
@@ -193,6 +219,12 @@ public class IxdeZoTests : IDisposable
 		Key(Keys.F7);
 		Assert.Equal("one", Quote.Text);
 		Assert.Same(form.BackgroundImage, Quote.Image);
+		// An empty folder, then a file that is no picture: a quote shows instead.
+		File.Delete(picture);
+		Key(Keys.F7);
+		File.WriteAllText(Path.Combine("pics", "b.txt"), "no picture");
+		Key(Keys.F7);
+		Assert.Equal("A", form.Text);
 	}
 
 	[Fact]
