@@ -138,7 +138,7 @@ namespace IxdeZo
 			randomGenerator = new Random();
 			// Without a readable settings file the user is asked for the quotes file and picture
 			// folder, which are then saved. The program ends when either is cancelled or the quotes
-			// file is empty.
+			// file is missing or empty.
 			if(ReadSettingsXML() == false)
 			{
 				// Write Out Xmal File
@@ -517,6 +517,11 @@ namespace IxdeZo
 		void OpenQuotes()
 		{
 			// The file is read twice: first to count lines and size the array, then to fill it.
+			if(File.Exists(_strQuotesLocation) == false)
+			{
+				MessageBox.Show("Couldn't Find IxdeZo.txt");
+				return;
+			}
 			FileStream fs = new FileStream(_strQuotesLocation, FileMode.Open, FileAccess.Read);
 			StreamReader sr = new StreamReader(fs);
 			string strLine = "";
@@ -559,8 +564,8 @@ namespace IxdeZo
 			if ((m_bPic == true) && (m_bUsePics == true))
 			{
 				// Directory.GetFiles returns every file in the folder, not only images; where the
-				// folder is empty or the file is no image, a quote is shown instead.
-				string[] m_rgstrFiles = Directory.GetFiles(_strPicsLocation);
+				// folder is missing or empty, or the file is no image, a quote is shown instead.
+				string[] m_rgstrFiles = Directory.Exists(_strPicsLocation) ? Directory.GetFiles(_strPicsLocation) : new string[0];
 				if (bBackUp == true)
 				{
 					// The first step back re-shows the current entry at slot 0; only repeated

@@ -157,7 +157,7 @@ public class IxdeZoTests : IDisposable
 	}
 
 	[Fact]
-	public void CancellingAFirstRunDialogOrAnEmptyQuotesFileEndsTheProgram()
+	public void CancellingAFirstRunDialogOrAMissingOrEmptyQuotesFileEndsTheProgram()
 	{
 		// Mono hands an exception of the form's Load to this event, where Application.Run would end with it.
 		Exception thrown = null;
@@ -172,6 +172,9 @@ public class IxdeZoTests : IDisposable
 			Assert.False(form.Created);
 			Assert.False(File.Exists("IxdeZo.xml"));
 			Assert.Equal(1, Answering(() => Start("N", "N", "N")));
+			Assert.False(form.Created);
+			File.Delete("quotes.txt");
+			Assert.Equal(1, Answering(Show));
 			Assert.False(form.Created);
 		}
 		finally { Application.ThreadException -= caught; }
@@ -219,10 +222,12 @@ public class IxdeZoTests : IDisposable
 		Key(Keys.F7);
 		Assert.Equal("one", Quote.Text);
 		Assert.Same(form.BackgroundImage, Quote.Image);
-		// An empty folder, then a file that is no picture: a quote shows instead.
+		// An empty folder, a file that is no picture, then no folder: a quote shows instead.
 		File.Delete(picture);
 		Key(Keys.F7);
 		File.WriteAllText(Path.Combine("pics", "b.txt"), "no picture");
+		Key(Keys.F7);
+		Directory.Delete("pics", true);
 		Key(Keys.F7);
 		Assert.Equal("A", form.Text);
 	}
