@@ -516,12 +516,12 @@ namespace IxdeZo
 		}
 		void OpenQuotes()
 		{
-			// The file is read twice: first to count lines and size the array, then to fill it.
 			if(File.Exists(_strQuotesLocation) == false)
 			{
 				MessageBox.Show("Couldn't Find IxdeZo.txt");
 				return;
 			}
+			// The file is read twice: first to count lines and size the array, then to fill it.
 			FileStream fs = new FileStream(_strQuotesLocation, FileMode.Open, FileAccess.Read);
 			StreamReader sr = new StreamReader(fs);
 			string strLine = "";
