@@ -175,8 +175,6 @@ namespace IxdeZo
 			{
 				while(r.Read())
 				{
-					string strName = r.LocalName;
-					string strValue = r.Value;
 					if(r.NodeType == XmlNodeType.Element)
 					{
 						if(r.LocalName.Equals("FileName"))
@@ -238,8 +236,6 @@ namespace IxdeZo
 
 		bool BuildSettingsFile()
 		{
-			string strQuotes;
-
 			ofdGetPic.Filter = "Text File(*.txt)|*.txt";
 			ofdGetPic.Title = "Select the Quotes File";
 			try
@@ -841,24 +837,19 @@ namespace IxdeZo
 
 		private void OnPrintListViewPage(object sender, PrintPageEventArgs e) 
 		{ 
-			//Get the Font and StringFormat
+			//Get the Font
 			Font font = new Font("Comic Sans MS", 11);
-			StringFormat format = new StringFormat(); 
 
 			int nWidth = 3;
 			int height = 16;
 
-			SolidBrush brush = new SolidBrush(Color.Black);
 			// Prints the quote followed by the title at x = 16, y = 3.
 			e.Graphics.DrawString (this.Quote.Text.ToString() + " - " + this.Text, font,Brushes.Black, height,nWidth);
 			font.Dispose();
-			format.Dispose();
-			brush.Dispose();
 		}
 
 		private void IxdeZo_MouseHover(object sender, System.EventArgs e)
 		{
-			Point point = PointToClient(new Point(System.Windows.Forms.Control.MousePosition.X, System.Windows.Forms.Control.MousePosition.Y));
 			toolTip.AutoPopDelay = 1500;
 			toolTip.InitialDelay = 100;
 			toolTip.ShowAlways = true;
