@@ -540,7 +540,7 @@ namespace IxdeZo
 			while (sr.Peek() > -1)
 			{
 				strLine =  sr.ReadLine();
-				m_strQuotes[m_nCount] =  strLine.ToString();
+				m_strQuotes[m_nCount] =  strLine;
 				m_nCount ++;
 			}
 
@@ -737,7 +737,7 @@ namespace IxdeZo
 				this.toolTip.SetToolTip(Quote, this.Text + " " + alastQuote[0].ToString() + "\\" + m_strQuotes.Length.ToString());
 				strQuote = strQuote.Trim();
 				SetSize(strQuote);
-				Quote.Text = strQuote.ToString();
+				Quote.Text = strQuote;
 			}
 		}
 
@@ -844,7 +844,7 @@ namespace IxdeZo
 			int height = 16;
 
 			// Prints the quote followed by the title at x = 16, y = 3.
-			e.Graphics.DrawString (this.Quote.Text.ToString() + " - " + this.Text, font,Brushes.Black, height,nWidth);
+			e.Graphics.DrawString (this.Quote.Text + " - " + this.Text, font,Brushes.Black, height,nWidth);
 			font.Dispose();
 		}
 
