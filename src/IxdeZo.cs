@@ -561,7 +561,7 @@ namespace IxdeZo
 			{
 				// Directory.GetFiles returns every file in the folder, not only images; where the
 				// folder is missing or empty, or the file is no image, a quote is shown instead.
-				string[] m_rgstrFiles = Directory.Exists(_strPicsLocation) ? Directory.GetFiles(_strPicsLocation) : new string[0];
+				string[] rgstrFiles = Directory.Exists(_strPicsLocation) ? Directory.GetFiles(_strPicsLocation) : new string[0];
 				if (bBackUp == true)
 				{
 					// The first step back re-shows the current entry at slot 0; only repeated
@@ -583,12 +583,12 @@ namespace IxdeZo
 					int nIndex = 0;
 					if (m_bRandom == true)
 					{
-						nIndex = randomGenerator.Next(0,m_rgstrFiles.Length);
+						nIndex = randomGenerator.Next(0,rgstrFiles.Length);
 					}
 					else
 					{
 						nIndex = alastPics[0] + 1;
-						if (nIndex == m_rgstrFiles.Length)
+						if (nIndex == rgstrFiles.Length)
 						{
 							nIndex = 0;
 						}
@@ -605,9 +605,9 @@ namespace IxdeZo
 
 				// The folder may have changed since the index was stored, so an index past the end
 				// is replaced by a random valid one.
-				if (m_rgstrFiles.Length <= alastPics[0])
+				if (rgstrFiles.Length <= alastPics[0])
 				{
-					alastPics[0] = randomGenerator.Next(0,m_rgstrFiles.Length);
+					alastPics[0] = randomGenerator.Next(0,rgstrFiles.Length);
 				}
 				string strQuote;
 
@@ -616,7 +616,7 @@ namespace IxdeZo
 				Image OldImage = Quote.Image;
 				try
 				{
-					strQuote = m_rgstrFiles[alastPics[0]];
+					strQuote = rgstrFiles[alastPics[0]];
 					Quote.Image = Image.FromFile(strQuote);
 				}
 				catch
@@ -633,9 +633,9 @@ namespace IxdeZo
 
 				// Keeps the non-client part (title bar and borders) out of the resize, so the
 				// client area fits the picture height.
-				int nReIndex = this.Height - Quote.Height;
+				int nFrameHeight = this.Height - Quote.Height;
 				// radjust height and width
-				Height = Quote.Image.Height + nReIndex;
+				Height = Quote.Image.Height + nFrameHeight;
 				Width = Quote.Image.Width + 5;
 
 				m_bPic = false;
@@ -751,7 +751,7 @@ namespace IxdeZo
 
 		/// <summary>
 		/// Derives the window size from the character count. For a 100-character quote: width 190 +
-		/// 50 = 240, nNewWidth 240 / 19 = 12, lines 100 / 12 = 8, height 8 * 15 + 46 = 166.
+		/// 50 = 240, nCharsPerLine 240 / 19 = 12, lines 100 / 12 = 8, height 8 * 15 + 46 = 166.
 		/// </summary>
 		void SetSize(string strQuote)
 		{
@@ -761,14 +761,14 @@ namespace IxdeZo
 			int nWidth = 190 +  nNeededWidth/2;
 			// Width divided by 19 is used as characters per line; it is at least 10, so the
 			// division below never divides by zero.
-			int nNewWidth = nWidth/19;
+			int nCharsPerLine = nWidth/19;
 			#region Width
 			Width = nWidth;
 			#endregion
 			#region Height
 
-			int nStringWidth = nNeededWidth / nNewWidth;
-			int nTot = nStringWidth * 15;
+			int nLines = nNeededWidth / nCharsPerLine;
+			int nTot = nLines * 15;
 			
 			nTot += 46;
 
@@ -822,7 +822,7 @@ namespace IxdeZo
 			try 
 			{ 
 				PrintDocument pd = new PrintDocument(); 
-				pd.PrintPage += new PrintPageEventHandler (OnPrintListViewPage); 
+				pd.PrintPage += new PrintPageEventHandler (OnPrintTextPage); 
  
 				PrintDialog pdialog = new PrintDialog(); 
 				pdialog.Document = pd; 
@@ -835,16 +835,16 @@ namespace IxdeZo
 			} 
 		}
 
-		private void OnPrintListViewPage(object sender, PrintPageEventArgs e) 
+		private void OnPrintTextPage(object sender, PrintPageEventArgs e) 
 		{ 
 			//Get the Font
 			Font font = new Font("Comic Sans MS", 11);
 
-			int nWidth = 3;
-			int height = 16;
+			int nTop = 3;
+			int nLeft = 16;
 
 			// Prints the quote followed by the title at x = 16, y = 3.
-			e.Graphics.DrawString (this.Quote.Text + " - " + this.Text, font,Brushes.Black, height,nWidth);
+			e.Graphics.DrawString (this.Quote.Text + " - " + this.Text, font,Brushes.Black, nLeft,nTop);
 			font.Dispose();
 		}
 
