@@ -108,7 +108,7 @@ namespace IxdeZo
 			this.Name = "IxdeZo";
 			this.Opacity = 0.8;
 			this.Text = "Wise(?) man once said...";
-			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Quotes_KeyDown);
+			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.IxdeZo_KeyDown);
 			this.Load += new System.EventHandler(this.IxdeZo_Load);
 			this.MouseHover += new System.EventHandler(this.IxdeZo_MouseHover);
 			this.ResumeLayout(false);
@@ -369,7 +369,7 @@ namespace IxdeZo
 			}
 			return false;
 		}
-        private void Quotes_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+        private void IxdeZo_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			if (e.KeyCode == Keys.F1)
 			{
@@ -609,15 +609,15 @@ namespace IxdeZo
 				{
 					alastPics[0] = randomGenerator.Next(0,rgstrFiles.Length);
 				}
-				string strQuote;
+				string strPic;
 
 				// The previous image is kept so it can be disposed after the new one is assigned;
 				// the form's BackgroundImage is shared and is not disposed.
 				Image OldImage = Quote.Image;
 				try
 				{
-					strQuote = rgstrFiles[alastPics[0]];
-					Quote.Image = Image.FromFile(strQuote);
+					strPic = rgstrFiles[alastPics[0]];
+					Quote.Image = Image.FromFile(strPic);
 				}
 				catch
 				{
@@ -626,10 +626,10 @@ namespace IxdeZo
 					return;
 				}
 				Quote.Text = "";
-				this.Text = strQuote;
+				this.Text = strPic;
 
-				strQuote += " " + alastPics[0].ToString();
-				toolTip.SetToolTip(Quote, strQuote);
+				strPic += " " + alastPics[0].ToString();
+				toolTip.SetToolTip(Quote, strPic);
 
 				// Keeps the non-client part (title bar and borders) out of the resize, so the
 				// client area fits the picture height.
